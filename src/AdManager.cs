@@ -73,13 +73,13 @@ public class AdManager {
     }
 
     /// <summary>
-    /// Requires a prior RequestAdMobInterstitial, since interstitial is null until then. If the ad
-    /// has not finished loading, nothing is shown and a fresh load starts for the next call.
+    /// Shows the interstitial if one has loaded. If none was requested yet or it has not finished
+    /// loading, nothing is shown and a fresh load starts for the next call.
     /// </summary>
     public static void ShowAdmobInterstitial() {
         if (!PreferenceManager.AdsRemoved)
         {
-            if (interstitial.IsLoaded())
+            if (interstitial != null && interstitial.IsLoaded())
             {
                 interstitial.Show();
 

@@ -17,7 +17,7 @@ public class BaseSharkScript : MonoBehaviour
     public float recycleDelay;
     public AudioSource deathSound;
     private HudScript hud;
-    private MouseLook MouseScript;
+    private SimpleSmoothMouseLook MouseScript;
     private Vector3 spawnPosition;
     public HealthScript healthScript;
     public AudioSource flyBySound;
@@ -61,7 +61,7 @@ public class BaseSharkScript : MonoBehaviour
         headCollider.enabled = false;
 
         hud = GameObject.FindGameObjectWithTag("Hud").GetComponent<HudScript>();
-        MouseScript = GameObject.FindWithTag("MainCamera").GetComponent<MouseLook>();
+        MouseScript = GameObject.FindWithTag("MainCamera").GetComponent<SimpleSmoothMouseLook>();
 
         spawnPosition = transform.position;
         movement.startMovement(isKillShot);

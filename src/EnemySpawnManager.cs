@@ -32,7 +32,7 @@ public class EnemySpawnManager : MonoBehaviour
     private AsLevelManager asLevelManagerScript;
 
     private List<GameObject> sharkSpawPointList;
-    private List<EnemyScript> enemyList;
+    private List<BaseSharkScript> enemyList;
 
     private int tutorialEnemyCounter = 0;
   
@@ -63,7 +63,7 @@ public class EnemySpawnManager : MonoBehaviour
 
         Physics.gravity = new Vector3(0, -9.8f, 0);
 
-        enemyList = new List<EnemyScript>();
+        enemyList = new List<BaseSharkScript>();
 
         createPools();
 
@@ -85,9 +85,11 @@ public class EnemySpawnManager : MonoBehaviour
         {
             Constants.totalEnemies = TUTORIAL_ENEMIES;
             LMC.g_enemyUnitsRemaining = TUTORIAL_ENEMIES;
+            onTutorialSpawning();
         }
         else
         {
+            Constants.totalEnemies = asLevelManagerScript.getTotalEnemies();
             LMC.g_enemyUnitsRemaining = asLevelManagerScript.getTotalEnemies();
             StartCoroutine("spawnRoutine");
         }
@@ -129,6 +131,31 @@ public class EnemySpawnManager : MonoBehaviour
     public void onTutorialSpawning()
     {
         StartCoroutine("tutorialSpawnRoutine");
+    }
+
+    private IEnumerator tutorialSpawnRoutine()
+    {
+        yield return new WaitForSeconds(mStartSpawnDelay);
+
+        spawnTutorialSharks(TUTORIAL_ENEMIES - 1, false);
+
+        while (LMC.g_enemyUnitsRemaining > 1)
+        {
+            yield return null;
+        }
+
+        spawnTutorialSharks(1, true);
+
+        while (LMC.g_enemyUnitsRemaining > 0)
+        {
+            yield return null;
+        }
+
+        PreferenceManager.setGameTutorialShowin(true);
+
+        yield return new WaitForSeconds(levelCompleteOrBossShowDelay);
+
+        tutorialLevelComplete();
     }
 
     public void tutorialLevelComplete()
@@ -268,7 +295,7 @@ public class EnemySpawnManager : MonoBehaviour
         enemyList.Clear();
     }
 
-    public List<EnemyScript> getEnemyList()
+    public List<BaseSharkScript> getEnemyList()
     {
 
         return enemyList;
@@ -279,7 +306,7 @@ public class EnemySpawnManager : MonoBehaviour
         for (int i = 0; i < enemyList.Count; ++i)
             if (enemyList[i].gameObject.activeSelf)
             {
-                ObjectPoolExtensions.Recycle<EnemyScript>(enemyList[i]);
+                ObjectPoolExtensions.Recycle<BaseSharkScript>(enemyList[i]);
             }
                
 

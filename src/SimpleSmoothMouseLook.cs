@@ -76,6 +76,14 @@ public class SimpleSmoothMouseLook : MonoBehaviour
         missFrame = false;
     }
 
+    // After a kill the guns hold fire for one fire interval.
+    public void SlowThenStopGuns()
+    {
+        canFire = false;
+        StopCoroutine("enableFire");
+        StartCoroutine("enableFire");
+    }
+
     private IEnumerator enableFire()
     {
         yield return new WaitForSeconds(FIRE_RATE);

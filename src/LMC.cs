@@ -1,0 +1,4 @@
+public static class LMC
+{
+    public static int g_enemyUnitsRemaining;
+}

@@ -1,0 +1,5 @@
+public enum SinusoidalDirectionMovement
+{
+    FORWARD = 1,
+    BACKWARD = -1
+}
