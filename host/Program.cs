@@ -37,6 +37,7 @@ public static class Program
             case "tap":
                 if (!Tap(words[1])) Console.WriteLine("There is no button " + words[1] + " to tap.");
                 Engine.Step();
+                Engine.Step();
                 break;
             case "wait":
                 Engine.Wait(Number(words[1]));

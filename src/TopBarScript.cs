@@ -6,7 +6,7 @@ public class TopBarScript : MonoBehaviour
     public GameObject energyBar, shopPanel, cashShop, gemsShop;
     private bool isEnergyBarFollowing = true;
 
-    void Start()
+    void OnEnable()
     {
         updateBars();
     }

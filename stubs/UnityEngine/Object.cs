@@ -39,7 +39,9 @@ namespace UnityEngine
             GameObject go = obj as GameObject;
             if (go != null)
             {
-                if (go.activeInHierarchy)
+                bool wasActive = go.activeInHierarchy;
+                go.activeSelf = false;
+                if (wasActive)
                 {
                     go.HierarchyChanged(false);
                 }
