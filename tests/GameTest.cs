@@ -5,10 +5,13 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Each test starts from a fresh engine, an empty saved state in a home folder of its own, and cleared
-// static game state.
+// Each test starts from a fresh engine, an empty saved state in a home folder of the tests' own, and
+// cleared static game state; what the game prints is kept in Output.
 public abstract class GameTest : IDisposable
 {
+    protected readonly StringWriter Output = new StringWriter();
+    readonly TextWriter console = Console.Out;
+
     static GameTest()
     {
         string home = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
@@ -22,11 +25,54 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         PlayerPrefs.DeleteAll();
         Constants.reset();
+        LMC.g_enemyUnitsRemaining = 0;
+        Constants.RATEUS_COUNTER = 0;
+        Constants.isEnergyBarTweening = false;
+        AdManager.interstitial = null;
+        Console.SetOut(Output);
     }
 
     public void Dispose()
     {
+        Console.SetOut(console);
         Engine.Reset();
+    }
+
+    // Loads a scene and runs its first frame, as the player does.
+    protected static void Load(string scene)
+    {
+        Engine.LoadScene(scene);
+        Engine.Step();
+    }
+
+    // A touch on a button, then two frames, as host/ does.
+    protected static bool Tap(string name)
+    {
+        bool taken = Program.Tap(name);
+        Engine.Step();
+        Engine.Step();
+        return taken;
+    }
+
+    protected static GameObject Find(string name)
+    {
+        foreach (GameObject go in Engine.Live())
+        {
+            if (go.name == name && go.activeInHierarchy) return go;
+        }
+        return null;
+    }
+
+    protected static bool Shown(string name) { return Find(name) != null; }
+    protected static string Text(string name) { return Find(name).GetComponent<TextMesh>().text; }
+    protected static T Get<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
+
+    // A player past the tutorial at the given level, the level scene loaded and play started.
+    protected static void StartLevel(int level)
+    {
+        PreferenceManager.setGameTutorialShowin(true);
+        PreferenceManager.setLevelNumber(level);
+        Load(Scenes.Level);
     }
 }
 
@@ -35,8 +81,8 @@ public class SmokeTests : GameTest
     [Fact]
     public void MenuOpens()
     {
-        Engine.LoadScene("Menus");
-        Engine.Step();
+        Load("Menus");
+        Assert.False(Shown("Login"));
         Assert.Empty(Engine.Exceptions);
     }
 }
