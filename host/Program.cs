@@ -104,7 +104,7 @@ public static class Program
                 Vector3 p = cam.WorldToScreenPoint(go.transform.position);
                 Transform bar = go.GetComponent<BaseSharkScript>().healthScript.transform;
                 sharks.Add(string.Format(CultureInfo.InvariantCulture, "{0} at screen ({1:0}, {2:0}), {3:0} m away, health {4:0%}{5}",
-                    go.name.Replace("(Clone)", ""), p.x, p.y, p.z, bar.localScale.x, p.z < 0 ? " (behind you)" : ""));
+                    go.name.Replace("(Clone)", ""), p.x, p.y, Vector3.Distance(cam.transform.position, go.transform.position), bar.localScale.x, p.z < 0 ? " (behind you)" : ""));
             }
         }
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Scene {0}, time {1:0.0} s{2}. Screen {3} x {4}, centre ({5}, {6}).",

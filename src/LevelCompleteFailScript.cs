@@ -375,6 +375,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
         LeanTween.moveLocalX(Retry_Button, 525, 0.5f).setEase(LeanTweenType.easeOutBack).setUseEstimatedTime(true);
         LeanTween.moveLocalX(Home_Btn, -570, 0.5f).setEase(LeanTweenType.easeOutBack).setUseEstimatedTime(true);
         Constants.LevelSwitchFromMenu = false;
+        Methods.resumeGame();
         LevelSelectionPanel.SetActive(true);
         OtherRoot.SetActive(false);
     }

@@ -77,6 +77,8 @@ public class NewStoreScript : MonoBehaviour
         updateHealthStabilityText();
         updateCapacityBar(gunMoveCounter + 1);
         updateDamageBar(gunMoveCounter + 1);
+        gunFullyUpgraded(gunMoveCounter + 1);
+        updateShipStabilityBar();
 
         btnGunUpgrade.OnClick += OnGunUpgradeClicked;
         btnShipUpgrade.OnClick += OnShipUpgradeClicked;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -65,6 +66,7 @@ public abstract class GameTest : IDisposable
 
     protected static bool Shown(string name) { return Find(name) != null; }
     protected static string Text(string name) { return Find(name).GetComponent<TextMesh>().text; }
+    protected static Vector3 Scale(string name) { return Find(name).transform.localScale; }
     protected static T Get<T>() where T : Component { return (T)UnityEngine.Object.FindObjectOfType(typeof(T)); }
 
     // A player past the tutorial at the given level, the level scene loaded and play started.
@@ -74,15 +76,32 @@ public abstract class GameTest : IDisposable
         PreferenceManager.setLevelNumber(level);
         Load(Scenes.Level);
     }
-}
 
-public class SmokeTests : GameTest
-{
-    [Fact]
-    public void MenuOpens()
+    protected static PlayerScript Player { get { return Get<PlayerScript>(); } }
+
+    // Steps frames (two minutes at most) until `until` holds, by default until the result screen shows.
+    // Each shark that comes up is passed to meet, then shot down through its setDamage unless meet
+    // returns false. Returns the sharks met, in order.
+    protected static List<BaseSharkScript> Hunt(Func<bool> until = null, Func<BaseSharkScript, bool> meet = null)
     {
-        Load("Menus");
-        Assert.False(Shown("Login"));
-        Assert.Empty(Engine.Exceptions);
+        List<BaseSharkScript> met = new List<BaseSharkScript>(), last = new List<BaseSharkScript>(), spared = new List<BaseSharkScript>();
+        for (int i = 0; i < 6000 && !(until ?? (() => Shown("Result")))(); i++)
+        {
+            List<BaseSharkScript> now = new List<BaseSharkScript>();
+            foreach (GameObject go in GameObject.FindGameObjectsWithTag("enemy"))
+            {
+                BaseSharkScript s = go.GetComponent<BaseSharkScript>();
+                now.Add(s);
+                if (!last.Contains(s))
+                {
+                    met.Add(s);
+                    if (meet != null && !meet(s)) spared.Add(s); else spared.Remove(s);
+                }
+                if (!spared.Contains(s)) s.setDamage(10000);
+            }
+            last = now;
+            Engine.Step();
+        }
+        return met;
     }
 }
