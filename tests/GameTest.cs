@@ -15,7 +15,7 @@ public abstract class GameTest : IDisposable
 
     static GameTest()
     {
-        string home = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
+        string home = Path.Combine(Path.GetTempPath(), "game-tests-home");
         Directory.CreateDirectory(home);
         Environment.SetEnvironmentVariable("HOME", home);
         Scenes.Register();
