@@ -29,7 +29,7 @@ public class UnusedPartsTests : GameTest
         for (int i = 0; i < 250; i++)
         {
             Engine.Step();
-            side = Mathf.Max(side, Mathf.Abs(shark.transform.position.x));
+            side = Mathf.Max(side, System.Math.Abs(shark.transform.position.x));
         }
         Assert.True(shark.transform.position.z > -40);
         Assert.True(side > 10);

@@ -108,14 +108,13 @@ namespace UnityEngine
             Save();
         }
 
-        public static void Save()
+        static void Save()
         {
             List<string> lines = new List<string>();
             foreach (KeyValuePair<string, string> pair in Values) lines.Add(pair.Key + "\t" + pair.Value);
             File.WriteAllLines(FilePath, lines);
         }
 
-        public static bool HasKey(string key) { return Values.ContainsKey(key); }
         public static void DeleteAll()
         {
             Values.Clear();
