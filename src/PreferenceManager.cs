@@ -45,12 +45,12 @@ public static class PreferenceManager
 
     public static void incrementPlayerCash(int amount)
     {
-        addInt("PlayerCash", 300, amount);
+        addInt("PlayerCash", getPlayerCash(), amount);
     }
 
     public static void decrementPlayerCash(int amount)
     {
-        addInt("PlayerCash", 300, -amount);
+        addInt("PlayerCash", getPlayerCash(), -amount);
     }
 
     public static int getPlayerCoins()
@@ -60,12 +60,12 @@ public static class PreferenceManager
 
     public static void incrementPlayerCoins(int amount)
     {
-        addInt("PlayerCoins", 20, amount);
+        addInt("PlayerCoins", getPlayerCoins(), amount);
     }
 
     public static void decrementPlayerCoins(int amount)
     {
-        addInt("PlayerCoins", 20, -amount);
+        addInt("PlayerCoins", getPlayerCoins(), -amount);
     }
 
     public static int getPlayeHealth()
@@ -75,7 +75,7 @@ public static class PreferenceManager
 
     public static void UpdatePlayerHealth(int amount)
     {
-        addInt("PlayerHealth", 100, amount);
+        addInt("PlayerHealth", getPlayeHealth(), amount);
     }
 
     public static int getPlayePower()
@@ -180,7 +180,7 @@ public static class PreferenceManager
 
     public static void upgradeInvisiabilityLevel(int levels)
     {
-        addInt("InvisiabilityLevel", 1, levels);
+        addInt("InvisiabilityLevel", getInvisiabilityLevel(), levels);
     }
 
     public static int getAirStrikeLevel()
@@ -200,7 +200,7 @@ public static class PreferenceManager
 
     public static void upgradeKillShots(int count)
     {
-        addInt("KillShots", 0, count);
+        addInt("KillShots", getKillShots(), count);
     }
 
     public static int GetBossKills()
@@ -210,7 +210,7 @@ public static class PreferenceManager
 
     public static void IncBossKills()
     {
-        addInt("BossKills", 0, 1);
+        addInt("BossKills", GetBossKills(), 1);
     }
 
     public static int getUntouchable()
@@ -220,7 +220,7 @@ public static class PreferenceManager
 
     public static void upgradeUntouchable(int count)
     {
-        addInt("Untouchable", 0, count);
+        addInt("Untouchable", getUntouchable(), count);
     }
 
     public static bool getGameTutorialShowin()
@@ -268,9 +268,10 @@ public static class PreferenceManager
         PlayerPrefs.SetFloat("AirGunReloadTime" + id, Mathf.Max(getReloadTime(id) - RELOAD_STEP, STATCONSTANTS.GunMinReloadTime[id - 1]));
     }
 
-    private static void addInt(string key, int defaultValue, int amount)
+    // The getter passes the current value, so each default stands in one place.
+    private static void addInt(string key, int current, int amount)
     {
-        PlayerPrefs.SetInt(key, PlayerPrefs.GetInt(key, defaultValue) + amount);
+        PlayerPrefs.SetInt(key, current + amount);
     }
 
     private static bool getBool(string key, bool defaultValue)
