@@ -102,9 +102,11 @@ public static class Program
             if (go.tag == "enemy" && cam != null)
             {
                 Vector3 p = cam.WorldToScreenPoint(go.transform.position);
-                Transform bar = go.GetComponent<BaseSharkScript>().healthScript.transform;
-                sharks.Add(string.Format(CultureInfo.InvariantCulture, "{0} at screen ({1:0}, {2:0}), {3:0} m away, health {4:0%}{5}",
-                    go.name.Replace("(Clone)", ""), p.x, p.y, Vector3.Distance(cam.transform.position, go.transform.position), bar.localScale.x, p.z < 0 ? " (behind you)" : ""));
+                // The bar is on from the first hit until the death, as the player sees it.
+                HealthScript bar = go.GetComponent<BaseSharkScript>().healthScript;
+                sharks.Add(string.Format(CultureInfo.InvariantCulture, "{0} at screen ({1:0}, {2:0}), {3:0} m away{4}{5}",
+                    go.name.Replace("(Clone)", ""), p.x, p.y, Vector3.Distance(cam.transform.position, go.transform.position),
+                    bar.enabled ? string.Format(CultureInfo.InvariantCulture, ", health {0:0%}", bar.transform.localScale.x) : "", p.z < 0 ? " (behind you)" : ""));
             }
         }
         Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Scene {0}, time {1:0.0} s{2}. Screen {3} x {4}, centre ({5}, {6}).",

@@ -282,6 +282,7 @@ public static class Scenes
         shark.flyBySound = go.AddComponent<AudioSource>();
         shark.particles = Make("Blood", go.transform, false).AddComponent<ParticleSystem>();
         shark.healthScript = Sprite("SharkHealthBar", go.transform).AddComponent<HealthScript>();
+        shark.healthScript.enabled = false; // off until the first hit, as a respawned shark's
         shark.targetSprite = Sprite("Target", go.transform, false);
         GameObject head = Make("Head", go.transform);
         head.transform.localPosition = new Vector3(0, 0, boss ? 7 : 4);

@@ -39,10 +39,8 @@ public class LevelSelection : MonoBehaviour {
         }
         
         currentLevel = PreferenceManager.getLevelNumber();
-        // Wraps the stored level onto the 15 buttons: 17 becomes 2 and 15 stays 15. A multiple of
-        // 15 above 15, such as 30, becomes 0. That marks no button as current and disables every
-        // collider.
-        currentLevel = (currentLevel > 15 ? currentLevel % 15 : currentLevel);
+        // Wraps the stored level onto the 15 buttons: 17 becomes 2, and 15 and 30 are 15.
+        currentLevel = (currentLevel > 15 ? --currentLevel % 15 + 1 : currentLevel);
         Debug.Log("Testing value:" + currentLevel);
         
         // The % 16 has no effect here, since currentLevel is at most 15. Earlier levels are

@@ -108,8 +108,10 @@ public class LevelTests : GameTest
         Transform cam = Camera.main.transform;
         shark.transform.position = cam.position + cam.forward * 30;
         shark.lookAtPlayer();
+        Assert.False(shark.healthScript.enabled);
         Engine.MouseDown = true;
         Engine.Wait(0.3f);
+        Assert.True(shark.healthScript.enabled);
         Assert.Equal(0.5f, shark.healthScript.transform.localScale.x);
         Assert.True(shark.sharkAlive());
         Engine.Wait(0.5f);

@@ -50,16 +50,16 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Theory] // Rule: the level map wraps the stored level onto its 15 buttons; 30 marks none.
+    [Theory] // Rule: the level map wraps the stored level onto its 15 buttons; 30 marks the 15th.
     [InlineData(15, 15)]
     [InlineData(17, 2)]
-    [InlineData(30, 0)]
+    [InlineData(30, 15)]
     public void LevelMapWrapsAt15(int level, int marked)
     {
         PreferenceManager.setLevelNumber(level);
         Load("Menus");
         Tap("Play");
-        Assert.Equal(marked > 0, Shown("CurrentLevelMarker"));
+        Assert.True(Shown("CurrentLevelMarker"));
         for (int b = 1; b <= 15; b++)
         {
             Assert.Equal(b >= marked, Shown("Level" + b));
