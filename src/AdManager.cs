@@ -59,11 +59,13 @@ public class AdManager {
     }
 
     /// <summary>
-    /// Each call builds a new InterstitialAd and replaces the static reference.
+    /// Each call destroys the previous InterstitialAd, builds a new one and replaces the static reference.
     /// </summary>
     public static void RequestAdMobInterstitial() {
         if (!PreferenceManager.AdsRemoved)
         {
+            if (interstitial != null)
+                interstitial.Destroy();
             interstitial = new InterstitialAd(AdMob_AllInterstitial);
             AdRequest request = new AdRequest.Builder().Build();
             interstitial.LoadAd(request);

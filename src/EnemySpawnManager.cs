@@ -266,7 +266,7 @@ public class EnemySpawnManager : MonoBehaviour
             Debug.Log("list null");
         }
 
-        return sharkSpawPointList[UnityEngine.Random.Range(0, sharkSpawPointList.Count - 1)].transform.position;
+        return sharkSpawPointList[UnityEngine.Random.Range(0, sharkSpawPointList.Count)].transform.position;
     }
 
     private int calculateStageCompletionCash()

@@ -213,7 +213,7 @@ public class HudScript : MonoBehaviour
 		if(PreferenceManager.getAirStrikeLevel()>12)
 		{
 			pAirstrikePower=(int)(99);
-		}else if (PreferenceManager.getAirStrikeLevel()>12)
+		}else if (PreferenceManager.getAirStrikeLevel()>6)
 		{
 			pAirstrikePower=(int)(66);
 		}else
@@ -224,7 +224,7 @@ public class HudScript : MonoBehaviour
 		if(PreferenceManager.getInvisiabilityLevel()>12)
 		{
 			pInvulPower=(int)(99);
-		}else if (PreferenceManager.getInvisiabilityLevel()>12)
+		}else if (PreferenceManager.getInvisiabilityLevel()>6)
 		{
 			pInvulPower=(int)(66);
 		}else
@@ -235,7 +235,7 @@ public class HudScript : MonoBehaviour
 		if(PreferenceManager.getMinesLevel()>12)
 		{
 			pMinesPower=(int)(99);
-		}else if (PreferenceManager.getMinesLevel()>12)
+		}else if (PreferenceManager.getMinesLevel()>6)
 		{
 			pMinesPower=(int)(66);
 		}else

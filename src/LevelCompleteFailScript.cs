@@ -198,21 +198,21 @@ public class LevelCompleteFailScript : MonoBehaviour {
     /// </summary>
     private void MissionCountAnim()
     {
-        LeanTween.scale(MissionCount, Vector3.one * 2, CountsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(MissionCount, Vector3.one, CountsAnimDuration).setOnComplete(HeadshotCountAnim);
+        LeanTween.scale(MissionCount, Vector3.one * 2, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(MissionCount, Vector3.one, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(HeadshotCountAnim);
         });
     }
     private void HeadshotCountAnim()
     {
-        LeanTween.scale(HeadshotCount, Vector3.one * 2, CountsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(HeadshotCount, Vector3.one, CountsAnimDuration).setOnComplete(ScoreCountAnim);
+        LeanTween.scale(HeadshotCount, Vector3.one * 2, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(HeadshotCount, Vector3.one, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(ScoreCountAnim);
         });
     }
 
     private void ScoreCountAnim()
     {
-        LeanTween.scale(ScoreCount, Vector3.one * 2, CountsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(ScoreCount, Vector3.one, CountsAnimDuration).setOnComplete(CoinAnim);
+        LeanTween.scale(ScoreCount, Vector3.one * 2, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(ScoreCount, Vector3.one, CountsAnimDuration).setUseEstimatedTime(true).setOnComplete(CoinAnim);
         });
     }
 
@@ -220,11 +220,11 @@ public class LevelCompleteFailScript : MonoBehaviour {
     /// Last link of the chain; nothing follows it.
     /// </summary>
     private void CashAnim() {
-        LeanTween.scale(CashImage, Vector3.one * 2, ObjectsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(CashImage, Vector3.one, ObjectsAnimDuration);
+        LeanTween.scale(CashImage, Vector3.one * 2, ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(CashImage, Vector3.one, ObjectsAnimDuration).setUseEstimatedTime(true);
         });
-        LeanTween.scale(CashValueText, Vector3.one * 2, ObjectsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(CashValueText, Vector3.one, ObjectsAnimDuration);
+        LeanTween.scale(CashValueText, Vector3.one * 2, ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(CashValueText, Vector3.one, ObjectsAnimDuration).setUseEstimatedTime(true);
         });
     }
 
@@ -234,11 +234,11 @@ public class LevelCompleteFailScript : MonoBehaviour {
     /// </summary>
     private void CoinAnim()
     {
-        LeanTween.scale(CoinImage, Vector3.one * 2, ObjectsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(CoinImage, Vector3.one, ObjectsAnimDuration).setOnComplete(CashAnim);
+        LeanTween.scale(CoinImage, Vector3.one * 2, ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(CoinImage, Vector3.one, ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(CashAnim);
         });
-        LeanTween.scale(CoinValueText, Vector3.one * 2, ObjectsAnimDuration).setOnComplete(() => {
-            LeanTween.scale(CoinValueText, Vector3.one, ObjectsAnimDuration);
+        LeanTween.scale(CoinValueText, Vector3.one * 2, ObjectsAnimDuration).setUseEstimatedTime(true).setOnComplete(() => {
+            LeanTween.scale(CoinValueText, Vector3.one, ObjectsAnimDuration).setUseEstimatedTime(true);
         });
     }
 

@@ -325,7 +325,7 @@ public class NewStoreScript : MonoBehaviour
                 OnGunUpgraded();
 
             PreferenceManager.decrementPlayerCash(shipStabilityPrice);
-            GA.API.Design.NewEvent("Level" + PreferenceManager.getLevelNumber().ToString() + ":Upgrade:Gun" + (gunMoveCounter + 1).ToString());
+            GA.API.Design.NewEvent("Level" + PreferenceManager.getLevelNumber().ToString() + ":Upgrade:Stability");
             updateCashCoin();
             PreferenceManager.upgradeShipStability();
             updateShipStabilityBar();

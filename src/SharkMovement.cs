@@ -21,6 +21,7 @@ public class SharkMovement : MonoBehaviour {
     public int ProbabilityScale = 100;
     public float SharkJumpHeight = 5f, SharkStopDistance = 5f;
     public static float XZScale = 4f;
+    private bool isMovingAround;
 
     // Use this for initialization
     void Start ()
@@ -75,7 +76,7 @@ public class SharkMovement : MonoBehaviour {
                 SinusoidalMovementDirection = SinusoidalDirectionMovement.FORWARD;
             }
 
-            if (Random.Range(0, ProbabilityScale) > HitOuttaMoveProbability * ProbabilityScale &&
+            if (Random.Range(0, ProbabilityScale) < HitOuttaMoveProbability * ProbabilityScale &&
                 Vector3.Distance(transform.position, FocalObject.position) > 30 * XZScale)
             {
                 LeanTween.cancel(gameObject);
@@ -169,6 +170,7 @@ public class SharkMovement : MonoBehaviour {
 
     IEnumerator MoveAround(float boatLength)
     {
+        isMovingAround = true;
         while (Vector3.Distance(transform.position, FocalObject.parent.position) < boatLength)
         {
             transform.Translate(Vector3.down * Time.deltaTime * Speed);
@@ -180,6 +182,7 @@ public class SharkMovement : MonoBehaviour {
             transform.Translate(Vector3.up * Time.deltaTime * Speed);
             yield return null;
         }
+        isMovingAround = false;
         yield return null;
     }
 
@@ -195,7 +198,7 @@ public class SharkMovement : MonoBehaviour {
         Bounds b = FocalObject.parent.renderer.bounds;
         b.Expand(5f * XZScale);
         float Extent = (b.size.x > b.size.z) ? b.size.x : b.size.z;
-        if (Vector3.Distance(transform.position, FocalObject.parent.position) < Extent)
+        if (!isMovingAround && Vector3.Distance(transform.position, FocalObject.parent.position) < Extent)
         {
             StartCoroutine(MoveAround(Extent));
         }

@@ -171,6 +171,17 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Theory] // Rule: a power takes 33 of the bar, 66 past level 6 and 99 past level 12.
+    [InlineData(7, 0.34f)]
+    [InlineData(13, 0.01f)]
+    public void PowerCostGrowsWithItsLevel(int level, float left)
+    {
+        PreferenceManager.upgradeInvisiabilityLevel(level - 1);
+        StartLevel(1);
+        Tap("Shield");
+        Assert.Equal(left, Scale("PowerBar").y, 4);
+    }
+
     [Fact] // Job 16: pause and resume, the pause panel's No and Yes, and the in-game store whose Play starts play again.
     public void PauseBackAndInGameStore()
     {

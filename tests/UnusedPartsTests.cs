@@ -14,8 +14,8 @@ public class UnusedPartsTests : GameTest
 
     static int Live<T>() where T : Component { return Engine.Live().Count(g => g.activeInHierarchy && g.GetComponent<T>() != null); }
 
-    [Fact] // Job 21: SharkMovement curves in toward the boat and turns back when it meets it.
-    public void SharkMovementCurvesToTheBoatAndTurnsBackOnMeetingIt()
+    // A boat with the player aboard at the origin, and a SharkMovement shark that far behind it.
+    static GameObject SwimmingShark(float z)
     {
         GameObject boat = new GameObject("Boat");
         boat.AddComponent<Renderer>();
@@ -23,8 +23,15 @@ public class UnusedPartsTests : GameTest
         new GameObject("Player") { tag = "Player" }.transform.SetParent(boat.transform, false);
         GameObject shark = new GameObject("Shark");
         shark.AddComponent<BoxCollider>();
-        shark.transform.position = new Vector3(0, 0, -150);
+        shark.transform.position = new Vector3(0, 0, z);
         shark.AddComponent<SharkMovement>();
+        return shark;
+    }
+
+    [Fact] // Job 21: SharkMovement curves in toward the boat and turns back when it meets it.
+    public void SharkMovementCurvesToTheBoatAndTurnsBackOnMeetingIt()
+    {
+        GameObject shark = SwimmingShark(-150);
         float side = 0;
         for (int i = 0; i < 250; i++)
         {
@@ -36,6 +43,21 @@ public class UnusedPartsTests : GameTest
         Engine.Wait(5);
         Assert.True(shark.transform.position.z < -50);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact] // Rule: far from the boat a shark keeps curving; the hit attack, which first holds it still, is rare.
+    public void FarSharkKeepsCurving()
+    {
+        GameObject shark = SwimmingShark(-300);
+        Vector3 last = shark.transform.position;
+        int still = 0;
+        for (int i = 0; i < 500 && still < 25; i++)
+        {
+            Engine.Step();
+            still = shark.transform.position == last ? still + 1 : 0;
+            last = shark.transform.position;
+        }
+        Assert.True(still < 25);
     }
 
     [Fact] // Job 22: PoolHandler's pools; rockets fly straight or home on an enemy; the ship fires until the player is dead; gun recoil.
