@@ -104,7 +104,6 @@ public class BaseSharkScript : MonoBehaviour
             }
             isAlive = false;
             GetComponent<Collider>().enabled = false;
-            float playerDistance = Vector3.Distance(playerScript.gameObject.transform.position, gameObject.transform.position);
 
             playDeathAnimation();
 

@@ -18,7 +18,7 @@ public class GunAnimScript : MonoBehaviour
 
 	public void Gun1Call()
 	{
-		LTDescr ltDescr=LeanTween.moveLocalZ(Gun1Parent,-0.0377f,.35f).setOnComplete(Gun1Done);
+		LeanTween.moveLocalZ(Gun1Parent,-0.0377f,.35f).setOnComplete(Gun1Done);
 	}
 
 	void Gun1Done()
@@ -27,7 +27,7 @@ public class GunAnimScript : MonoBehaviour
 	}
 	public void Gun2Call()
 	{
-		LTDescr ltDescr=LeanTween.moveLocalZ(Gun2Parent,1.85f,.13f).setOnComplete(Gun2Done);
+		LeanTween.moveLocalZ(Gun2Parent,1.85f,.13f).setOnComplete(Gun2Done);
 	}
 	
 	void Gun2Done()
@@ -36,7 +36,7 @@ public class GunAnimScript : MonoBehaviour
 	}
 	public void Gun4Call()
 	{
-		LTDescr ltDescr=LeanTween.moveLocalZ(gameObject,-0.07259f,.35f).setOnComplete(Gun4Done);
+		LeanTween.moveLocalZ(gameObject,-0.07259f,.35f).setOnComplete(Gun4Done);
 	}
 
 	void Gun4Done()

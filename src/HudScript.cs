@@ -116,7 +116,7 @@ public class HudScript : MonoBehaviour
 
 		if(currentPower>=pAirstrikePower && !isAirstrikeOn)
 		{
-			currentPower-=(pAirstrikePower);
+			currentPower-=pAirstrikePower;
 			updatePowerBar();
 			airstrike.launchStrike();
 			isAirstrikeOn=true;
@@ -212,35 +212,35 @@ public class HudScript : MonoBehaviour
 
 		if(PreferenceManager.getAirStrikeLevel()>12)
 		{
-			pAirstrikePower=(int)(99);
+			pAirstrikePower=99;
 		}else if (PreferenceManager.getAirStrikeLevel()>6)
 		{
-			pAirstrikePower=(int)(66);
+			pAirstrikePower=66;
 		}else
 		{
-			pAirstrikePower=(int)(33);
+			pAirstrikePower=33;
 		}
 		
 		if(PreferenceManager.getInvisiabilityLevel()>12)
 		{
-			pInvulPower=(int)(99);
+			pInvulPower=99;
 		}else if (PreferenceManager.getInvisiabilityLevel()>6)
 		{
-			pInvulPower=(int)(66);
+			pInvulPower=66;
 		}else
 		{
-			pInvulPower=(int)(33);
+			pInvulPower=33;
 		}
 		
 		if(PreferenceManager.getMinesLevel()>12)
 		{
-			pMinesPower=(int)(99);
+			pMinesPower=99;
 		}else if (PreferenceManager.getMinesLevel()>6)
 		{
-			pMinesPower=(int)(66);
+			pMinesPower=66;
 		}else
 		{
-			pMinesPower=(int)(33);
+			pMinesPower=33;
 		}
 
 		}
@@ -293,13 +293,13 @@ public class HudScript : MonoBehaviour
 	}
 	void onDistanceTextShowComplete()
 	{
-		LeanTween.scale(distaceShot,(Vector3)new Vector2(1f,1f),.4f);
+		LeanTween.scale(distaceShot,new Vector2(1f,1f),.4f);
 		distaceShot.SetActive(false);
 
 	}
 	void onHeadTextShowComplete()
 	{
-		LeanTween.scale(headShot,(Vector3)new Vector2(1f,1f),.4f);
+		LeanTween.scale(headShot,new Vector2(1f,1f),.4f);
 		headShot.SetActive(false);
 	}
 

@@ -175,9 +175,7 @@ public class LevelCompleteFailScript : MonoBehaviour {
     {
         Debug.Log("Total : " + Constants.totalEnemies);
         Debug.Log("Remaining : " + LMC.g_enemyUnitsRemaining);
-        int Score = (Constants.totalEnemies - LMC.g_enemyUnitsRemaining) * 50;
-
-        return Score;
+        return (Constants.totalEnemies - LMC.g_enemyUnitsRemaining) * 50;
     }
 
     /// <summary>

@@ -476,7 +476,6 @@ public class NewStoreScript : MonoBehaviour
     {
         float shipStabilityMin = STATCONSTANTS.ShipBaseStability;
         float shipStabilityMax = STATCONSTANTS.ShipMinStability;
-        float localShpStability = PreferenceManager.getShipStability();
         float remappedAmount = 1 - (shipStabilityMax - PreferenceManager.getShipStability()) / (shipStabilityMax - shipStabilityMin);
         shipStabilityBar.transform.localScale = new Vector3(remappedAmount, 1, 1);
 
@@ -501,7 +500,7 @@ public class NewStoreScript : MonoBehaviour
         int gunMax = STATCONSTANTS.GunMaxCapacity[id - 1];
         int gunVal = PreferenceManager.getGunCapacity(id);
         gunCapacity.text = gunVal + " / " + gunMax;
-        float remappedVal = ((float)(gunVal - gunMin) / (float)(gunMax - gunMin));
+        float remappedVal = (float)(gunVal - gunMin) / (gunMax - gunMin);
         gunCapacityBar.transform.localScale = new Vector3(remappedVal, 1, 1);
 
         txtGunCapacityCost.text = getGunCapacityPrice(id).ToString();
@@ -518,7 +517,7 @@ public class NewStoreScript : MonoBehaviour
         float gunMax = STATCONSTANTS.GunMaxDamage[id - 1];
         float gunVal = PreferenceManager.getGunDamage(id);
         float remappedVal = (gunVal - gunMin) / (gunMax - gunMin);
-        float upgradePrice = Mathf.Ceil(STATCONSTANTS.GunDamageBasePrice[id - 1] + (remappedVal) * STATCONSTANTS.GunDamagePriceStep[id - 1]);
+        float upgradePrice = Mathf.Ceil(STATCONSTANTS.GunDamageBasePrice[id - 1] + remappedVal * STATCONSTANTS.GunDamagePriceStep[id - 1]);
         return (int)upgradePrice;
     }
 
@@ -527,8 +526,8 @@ public class NewStoreScript : MonoBehaviour
         int gunMin = STATCONSTANTS.GunMinCapacity[id - 1];
         int gunMax = STATCONSTANTS.GunMaxCapacity[id - 1];
         int gunVal = PreferenceManager.getGunCapacity(id);
-        float remappedVal = (float)gunVal / (float)gunMax;
-        float upgradePrice = Mathf.Ceil(STATCONSTANTS.GunCapacityBasePrice[id - 1] + (remappedVal) * STATCONSTANTS.GunCapacityPriceStep[id - 1]);
+        float remappedVal = (float)gunVal / gunMax;
+        float upgradePrice = Mathf.Ceil(STATCONSTANTS.GunCapacityBasePrice[id - 1] + remappedVal * STATCONSTANTS.GunCapacityPriceStep[id - 1]);
         return (int)upgradePrice;
     }
 

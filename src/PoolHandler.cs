@@ -20,19 +20,16 @@ public class PoolHandler : MonoBehaviour
 
     public RocketScript getRocket(Vector3 position)
     {
-        RocketScript rocket = ObjectPool.Spawn(rocketPrefab, position);
-        return rocket;
+        return ObjectPool.Spawn(rocketPrefab, position);
     }
 
     public ShipRocketScript getShipRocket(Vector3 position)
     {
-        ShipRocketScript rocket = ObjectPool.Spawn(shipRocketPrefab, position);
-        return rocket;
+        return ObjectPool.Spawn(shipRocketPrefab, position);
     }
 
     public FireEffectParticleScript getFireEffect(Vector3 position)
     {
-        FireEffectParticleScript fireEffect = ObjectPool.Spawn(fireEffectPrefab, position);
-        return fireEffect;
+        return ObjectPool.Spawn(fireEffectPrefab, position);
     }
 }

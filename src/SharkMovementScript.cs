@@ -119,7 +119,7 @@ public class SharkMovementScript : MonoBehaviour
     }
 
     private float mul = 1;
-    private float wave = (1) * 0.5f;
+    private float wave = 0.5f;
 
     private IEnumerator waveCoroutine()
     {
@@ -137,7 +137,7 @@ public class SharkMovementScript : MonoBehaviour
             wave -= Time.deltaTime;
             if (wave <= 0)
             {
-                wave = (1) * 0.5f;
+                wave = 0.5f;
                 mul *= -1;
             }
             yield return Methods._sync(this);
@@ -181,8 +181,7 @@ public class SharkMovementScript : MonoBehaviour
 
             killShotLogic();
 
-            Vector3 fwd = new Vector3(transform.forward.x, transform.forward.y, transform.forward.z);
-            transform.position += fwd * movementSpeed * Time.deltaTime;
+            transform.position += transform.forward * movementSpeed * Time.deltaTime;
             yield return Methods._sync(this);
         }
     }
@@ -394,10 +393,9 @@ public class SharkMovementScript : MonoBehaviour
     private void resetShark()
     {
         isHitLogicPaused = true;
-        float ysta = startPos.y;
         transform.position = new Vector3(startPos.x, -10, startPos.z);
         customLookAt();
-        LeanTween.moveY(gameObject, ysta, 1.5f);
+        LeanTween.moveY(gameObject, startPos.y, 1.5f);
 
         bossAttackCount = 0;
 
