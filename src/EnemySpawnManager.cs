@@ -111,19 +111,19 @@ public class EnemySpawnManager : MonoBehaviour
 
         Constants.isTutorialKillShot = isKillShot;
 
-        int num = 0;
-        for (int v = 0; v < quantity; v++)
+        int pointIndex = 0;
+        for (int i = 0; i < quantity; i++)
         {
-            if (num >= tutorialPoints.Length)
+            if (pointIndex >= tutorialPoints.Length)
             {
-                num = 0;
+                pointIndex = 0;
             }
 
-            Vector3 spawnPosition = tutorialPoints[num].transform.position;
-            num++;
+            Vector3 spawnPosition = tutorialPoints[pointIndex].transform.position;
+            pointIndex++;
 
-            GraySharkScript gs = ObjectPoolExtensions.Spawn<GraySharkScript>(graySharkPrefab, spawnPosition);
-            gs.OnGrayShark(asLevelManagerScript.getEnemyHealth(0), isKillShot);
+            GraySharkScript grayShark = ObjectPoolExtensions.Spawn<GraySharkScript>(graySharkPrefab, spawnPosition);
+            grayShark.OnGrayShark(asLevelManagerScript.getEnemyHealth(0), isKillShot);
 
         }
     }
@@ -224,12 +224,12 @@ public class EnemySpawnManager : MonoBehaviour
             switch (pType)
             {
                 case 0:
-                    GraySharkScript gs = ObjectPoolExtensions.Spawn<GraySharkScript>(graySharkPrefab, getSharkSpawnPosition());
-                gs.OnGrayShark(asLevelManagerScript.getEnemyHealth(0), isKillShotShark);
+                    GraySharkScript grayShark = ObjectPoolExtensions.Spawn<GraySharkScript>(graySharkPrefab, getSharkSpawnPosition());
+                grayShark.OnGrayShark(asLevelManagerScript.getEnemyHealth(0), isKillShotShark);
                     break;
                 case 1:
-                    GreenSharkScript shark1 = ObjectPoolExtensions.Spawn<GreenSharkScript>(greenSharkPrefab, getSharkSpawnPosition());
-                shark1.OnGreenSharkSpawn(asLevelManagerScript.getEnemyHealth(1), isKillShotShark);
+                    GreenSharkScript greenShark = ObjectPoolExtensions.Spawn<GreenSharkScript>(greenSharkPrefab, getSharkSpawnPosition());
+                greenShark.OnGreenSharkSpawn(asLevelManagerScript.getEnemyHealth(1), isKillShotShark);
                     break;
                 case 2:
                     OrangeSharkScript orangeShark = ObjectPoolExtensions.Spawn<OrangeSharkScript>(orangeSharkPrefab, getSharkSpawnPosition());

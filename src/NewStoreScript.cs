@@ -533,10 +533,10 @@ public class NewStoreScript : MonoBehaviour
 
     public int getGunReloadPrice(int id)
     {
-        float shipStabilityMin = STATCONSTANTS.GunMaxReloadTime[id - 1];
-        float shipStabilityMax = STATCONSTANTS.GunMinReloadTime[id - 1];
-        float localShpStability = getReloadTime(id);
-        float remappedAmount = 100 * Methods.getPercentage(shipStabilityMax, shipStabilityMin, localShpStability);
+        float reloadTimeMin = STATCONSTANTS.GunMaxReloadTime[id - 1];
+        float reloadTimeMax = STATCONSTANTS.GunMinReloadTime[id - 1];
+        float reloadTime = getReloadTime(id);
+        float remappedAmount = 100 * Methods.getPercentage(reloadTimeMax, reloadTimeMin, reloadTime);
         float upgradePrice = Mathf.Ceil(STATCONSTANTS.GunRateBasePrice[id - 1] + remappedAmount * STATCONSTANTS.GunRatePriceStep[id - 1]);
         return (int)upgradePrice;
     }
@@ -545,8 +545,8 @@ public class NewStoreScript : MonoBehaviour
     {
         float shipStabilityMin = STATCONSTANTS.ShipBaseStability;
         float shipStabilityMax = STATCONSTANTS.ShipMinStability;
-        float localShpStability = PreferenceManager.getShipStability();
-        float remappedAmount = Methods.getPercentage(shipStabilityMax, shipStabilityMin, localShpStability);
+        float shipStability = PreferenceManager.getShipStability();
+        float remappedAmount = Methods.getPercentage(shipStabilityMax, shipStabilityMin, shipStability);
         remappedAmount *= 100;
         float upgradePrice = Mathf.Ceil(STATCONSTANTS.ShipStabilityBasePrice + remappedAmount * STATCONSTANTS.ShipStabilityPriceStep);
         return (int)upgradePrice;
@@ -595,14 +595,14 @@ public class NewStoreScript : MonoBehaviour
 
         EnergyHandler.Instance.consumeEnergyForLevel();
 
-        Vector3 localScalue = topBar.energyBar.transform.localScale;
-        LeanTween.scale(topBar.energyBar, new Vector3(localScalue.x, 3f, localScalue.z), 0.25f).setRepeat(1).setLoopClamp().setOnComplete(reduceEnergyBar);
+        Vector3 localScale = topBar.energyBar.transform.localScale;
+        LeanTween.scale(topBar.energyBar, new Vector3(localScale.x, 3f, localScale.z), 0.25f).setRepeat(1).setLoopClamp().setOnComplete(reduceEnergyBar);
     }
 
     void reduceEnergyBar()
     {
-        Vector3 localScalue = new Vector3(EnergyHandler.GetInstance().getEnergyInPercent(), 1f, 1f);
-        LeanTween.scale(topBar.energyBar, localScalue, 0.5f).setOnComplete(startLevelCode);
+        Vector3 localScale = new Vector3(EnergyHandler.GetInstance().getEnergyInPercent(), 1f, 1f);
+        LeanTween.scale(topBar.energyBar, localScale, 0.5f).setOnComplete(startLevelCode);
     }
 
     void startLevelCode()
