@@ -10,7 +10,7 @@ public class LevelTests : GameTest
 
     static float Away(Component c) { Vector3 p = c.transform.position; return Vector3.Distance(new Vector3(p.x, 0, p.z), Vector3.zero); }
 
-    [Fact] // Job 10: HUD, sharks of the allowed kinds at the spawn points with the level's health, a kill shot last, then the boss.
+    [Fact] // HUD, sharks of the allowed kinds at the spawn points with the level's health, a kill shot last, then the boss.
     public void BossLevelSpawnsItsSharksThenTheBoss()
     {
         StartLevel(5);
@@ -36,7 +36,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 11: the tutorial's gray sharks at its points, then a kill shot; the tutorial is stored as shown.
+    [Fact] // The tutorial's gray sharks at its points, then a kill shot; the tutorial is stored as shown.
     public void TutorialRunsOnTheFirstPlay()
     {
         Load(Scenes.Level);
@@ -57,7 +57,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 12: sharks swim in by their kind (a wave, a circle), bite when close and swim back; the kill shot leaps, slows time and kills.
+    [Fact] // Sharks swim in by their kind (a wave, a circle), bite when close and swim back; the kill shot leaps, slows time and kills.
     public void SharksSwimBiteAndTheKillShotKills()
     {
         StartLevel(5);
@@ -83,7 +83,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 12: the boss bites, dives under the boat, shakes it and hurts the player there.
+    [Fact] // The boss bites, dives under the boat, shakes it and hurts the player there.
     public void BossBitesThenDivesUnderTheBoatAndShakesIt()
     {
         StartLevel(5);
@@ -97,7 +97,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 13: aimed shots lower the shark's health bar; a kill counts down, pays, counts and sinks the shark.
+    [Fact] // Aimed shots lower the shark's health bar; a kill counts down, pays, counts and sinks the shark.
     public void AimedShotsHurtAndKillAShark()
     {
         Load("Menus");
@@ -128,7 +128,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 14: all sharks down is a win and advances the level; health at 0 is a failure.
+    [Fact] // All sharks down is a win and advances the level; health at 0 is a failure.
     public void AllSharksDownWinsAndDeathFails()
     {
         StartLevel(1);
@@ -143,7 +143,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 15: shield, air strike and mines spend power, shield and air strike not twice at once; refills cost a coin.
+    [Fact] // Shield, air strike and mines spend power, shield and air strike not twice at once; refills cost a coin.
     public void PowersSpendPowerAndRefillsSpendCoins()
     {
         StartLevel(1);
@@ -182,7 +182,7 @@ public class LevelTests : GameTest
         Assert.Equal(left, Scale("PowerBar").y, 4);
     }
 
-    [Fact] // Job 16: pause and resume, the pause panel's No and Yes, and the in-game store whose Play starts play again.
+    [Fact] // Pause and resume, the pause panel's No and Yes, and the in-game store whose Play starts play again.
     public void PauseBackAndInGameStore()
     {
         StartLevel(1);
@@ -207,7 +207,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Rule: ids of the allowed kinds up to the level's total, then -1; the last is flagged; every 5th level has a boss.
+    [Fact] // Ids of the allowed kinds up to the level's total, then -1; the last is flagged; every 5th level has a boss.
     public void LevelManagerIdsKindsLastSharkAndBossLevels()
     {
         for (int level = 1; level <= 10; level++)
@@ -232,7 +232,7 @@ public class LevelTests : GameTest
         }
     }
 
-    [Fact] // Rule: no damage while the shield is up, OnShieldDisaled when it drops; OnGameOver once at health 0.
+    [Fact] // No damage while the shield is up, OnShieldDisaled when it drops; OnGameOver once at health 0.
     public void ShieldBlocksDamageAndGameOverIsRaisedOnce()
     {
         StartLevel(1);

@@ -3,7 +3,7 @@ using Xunit;
 
 public class MenuTests : GameTest
 {
-    [Fact] // Job 1: the menu signs in, asks for its ad placement and hides the sign-in button.
+    [Fact] // The menu signs in, asks for its ad placement and hides the sign-in button.
     public void MenuSignsInAndRequestsItsPlacement()
     {
         Load("Menus");
@@ -15,7 +15,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 2: Play, Store, Leaderboard and Achievements.
+    [Fact] // Play, Store, Leaderboard and Achievements.
     public void MenuButtonsOpenTheirScreens()
     {
         Load("Menus");
@@ -32,7 +32,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 3: the stored level is marked, earlier ones hidden, only it tappable; it opens the store.
+    [Fact] // The stored level is marked, earlier ones hidden, only it tappable; it opens the store.
     public void LevelMapMarksTheStoredLevelAndOpensTheStore()
     {
         PreferenceManager.setLevelNumber(3);

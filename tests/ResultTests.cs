@@ -3,7 +3,7 @@ using Xunit;
 
 public class ResultTests : GameTest
 {
-    [Fact] // Job 17: a win shows the level and the medal, saves XP, counts an untouched level and submits the score.
+    [Fact] // A win shows the level and the medal, saves XP, counts an untouched level and submits the score.
     public void WinShowsAndSavesTheResult()
     {
         Load("Menus");
@@ -51,7 +51,7 @@ public class ResultTests : GameTest
         foreach (string m in new[] { "GoldMedal", "SilverMedal", "BronzeMedal" }) Assert.Equal(m == medal, Shown(m));
     }
 
-    [Fact] // Rule: the rate-us panel shows on every 3rd result screen.
+    [Fact] // The rate-us panel shows on every 3rd result screen.
     public void RateUsShowsOnEveryThirdResult()
     {
         StartLevel(1);
@@ -65,7 +65,7 @@ public class ResultTests : GameTest
         Assert.Equal(20, PlayerPrefs.GetInt("CurrentEnergy"));
     }
 
-    [Fact] // Job 18: Next goes on in the scene; Level select opens the map; Retry spends energy and reloads; Home goes to Menus.
+    [Fact] // Next goes on in the scene; Level select opens the map; Retry spends energy and reloads; Home goes to Menus.
     public void ResultButtonsLeadOn()
     {
         StartLevel(1);
@@ -93,7 +93,7 @@ public class ResultTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 18 after a failure: Level select resumes the game, so the store's Play leads into the level.
+    [Fact] // After a failure, Level select resumes the game, so the store's Play leads into the level.
     public void LevelSelectAfterAFailureLeadsIntoTheLevel()
     {
         StartLevel(1);

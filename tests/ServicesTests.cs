@@ -3,7 +3,7 @@ using Xunit;
 
 public class ServicesTests : GameTest
 {
-    [Fact] // Job 19: placements and interstitials are requested and shown, and none once ads are removed.
+    [Fact] // Placements and interstitials are requested and shown, and none once ads are removed.
     public void AdsAreRequestedAndShownUnlessRemoved()
     {
         Load("Menus");
@@ -29,7 +29,7 @@ public class ServicesTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Rule: ShowAdmobInterstitial with none requested yet (Store > Play > pause Yes) requests one, and does not throw.
+    [Fact] // ShowAdmobInterstitial with none requested yet (Store > Play > pause Yes) requests one, and does not throw.
     public void InterstitialWithoutARequestRequestsOne()
     {
         StartLevel(1);
@@ -41,7 +41,7 @@ public class ServicesTests : GameTest
         Assert.Equal("Menus", Application.loadedLevelName);
     }
 
-    [Fact] // Job 20: achievements are reported only when signed in; the screens show what was reported.
+    [Fact] // Achievements are reported only when signed in; the screens show what was reported.
     public void PlayServicesReportOnlyWhenSignedIn()
     {
         StartLevel(1);

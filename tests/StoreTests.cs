@@ -11,7 +11,7 @@ public class StoreTests : GameTest
         if (panel != null) Tap(panel);
     }
 
-    [Fact] // Job 4: title, lock, price, selected mark, bars and costs follow the gun shown.
+    [Fact] // Title, lock, price, selected mark, bars and costs follow the gun shown.
     public void BrowsingGunsShowsEachGunsState()
     {
         PreferenceManager.upgradeGunDamage(1, 10);
@@ -40,7 +40,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 5: too few coins opens the gems shop; enough buys the gun, which can then be selected.
+    [Fact] // Too few coins opens the gems shop; enough buys the gun, which can then be selected.
     public void BuyingAndSelectingAGun()
     {
         OpenStore("GunUpgrade");
@@ -60,7 +60,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 6: upgrades spend cash and move bars and costs; too little cash opens the cash shop; full shows its mark.
+    [Fact] // Upgrades spend cash and move bars and costs; too little cash opens the cash shop; full shows its mark.
     public void UpgradingAGun()
     {
         OpenStore("GunUpgrade");
@@ -87,7 +87,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Jobs 6, 7: the store opens on the saved upgrades: the fully upgraded mark and the stability bar.
+    [Fact] // The store opens on the saved upgrades: the fully upgraded mark and the stability bar.
     public void StoreOpensOnTheSavedUpgrades()
     {
         PreferenceManager.upgradeGunDamage(1, 20);
@@ -98,7 +98,7 @@ public class StoreTests : GameTest
         Assert.Equal(0.5f, Get<NewStoreScript>().shipStabilityBar.transform.localScale.x);
     }
 
-    [Fact] // Job 7: health (cash), invulnerability (coins) and stability (cash) upgrades with level texts and costs.
+    [Fact] // Health (cash), invulnerability (coins) and stability (cash) upgrades with level texts and costs.
     public void UpgradingTheShip()
     {
         OpenStore("ShipUpgrade");
@@ -121,7 +121,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 8: the energy warning (Cancel, Yes for 10 coins or the gems shop), Play into the level, Back.
+    [Fact] // The energy warning (Cancel, Yes for 10 coins or the gems shop), Play into the level, Back.
     public void PlayNeedsEnergyAndLoadsTheLevel()
     {
         OpenStore(null);
@@ -156,7 +156,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 9: energy spent per level is saved and shown by the top bar in the next scene.
+    [Fact] // Energy spent per level is saved and shown by the top bar in the next scene.
     public void EnergySpentOnPlayShowsInTheLevel()
     {
         OpenStore(null);
@@ -184,7 +184,7 @@ public class StoreTests : GameTest
         Assert.Equal(energy / 50f, Scale("EnergyBar").x);
     }
 
-    [Fact] // Rule: the damage, capacity, stability and health prices and the bars from base to full.
+    [Fact] // The damage, capacity, stability and health prices and the bars from base to full.
     public void StorePricesAndBarsFollowTheUpgrades()
     {
         OpenStore(null);
@@ -221,7 +221,7 @@ public class StoreTests : GameTest
         Assert.Equal(price.ToString(), Text("ShieldCost"));
     }
 
-    [Fact] // Rule: a new player's saved state, and the upgrades stop at their limits.
+    [Fact] // A new player's saved state, and the upgrades stop at their limits.
     public void NewPlayerDefaultsAndUpgradeLimits()
     {
         Assert.Equal(new[] { 1, 300, 20, 100, 100, 1, 10, 1 }, new[] { PreferenceManager.getLevelNumber(), PreferenceManager.getPlayerCash(),

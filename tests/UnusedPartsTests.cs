@@ -28,7 +28,7 @@ public class UnusedPartsTests : GameTest
         return shark;
     }
 
-    [Fact] // Job 21: SharkMovement curves in toward the boat and turns back when it meets it.
+    [Fact] // SharkMovement curves in toward the boat and turns back when it meets it.
     public void SharkMovementCurvesToTheBoatAndTurnsBackOnMeetingIt()
     {
         GameObject shark = SwimmingShark(-150);
@@ -45,7 +45,7 @@ public class UnusedPartsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Rule: far from the boat a shark keeps curving; the hit attack, which first holds it still, is rare.
+    [Fact] // Far from the boat a shark keeps curving; the hit attack, which first holds it still, is rare.
     public void FarSharkKeepsCurving()
     {
         GameObject shark = SwimmingShark(-300);
@@ -60,7 +60,7 @@ public class UnusedPartsTests : GameTest
         Assert.True(still < 25);
     }
 
-    [Fact] // Job 22: PoolHandler's pools; rockets fly straight or home on an enemy; the ship fires until the player is dead; gun recoil.
+    [Fact] // PoolHandler's pools; rockets fly straight or home on an enemy; the ship fires until the player is dead; gun recoil.
     public void WeaponsFlyHomeFireAndRecoil()
     {
         PoolHandler pools = Template<PoolHandler>("Pools");
@@ -131,7 +131,7 @@ public class UnusedPartsTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Fact] // Job 23: RectScript's box tells whether the cube is in the aim box; TempScript builds level 50's manager.
+    [Fact] // RectScript's box tells whether the cube is in the aim box; TempScript builds level 50's manager.
     public void AimBoxAndLevel50()
     {
         new GameObject("Camera") { tag = "MainCamera" }.AddComponent<Camera>();
