@@ -171,7 +171,7 @@ public class LevelTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Theory] // Rule: a power takes 33 of the bar, 66 past level 6 and 99 past level 12.
+    [Theory] // A power takes 33 of the bar, 66 past level 6 and 99 past level 12.
     [InlineData(7, 0.34f)]
     [InlineData(13, 0.01f)]
     public void PowerCostGrowsWithItsLevel(int level, float left)

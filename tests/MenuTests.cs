@@ -50,7 +50,7 @@ public class MenuTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Theory] // Rule: the level map wraps the stored level onto its 15 buttons; 30 marks the 15th.
+    [Theory] // The level map wraps the stored level onto its 15 buttons; 30 marks the 15th.
     [InlineData(15, 15)]
     [InlineData(17, 2)]
     [InlineData(30, 15)]

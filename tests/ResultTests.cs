@@ -21,7 +21,7 @@ public class ResultTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Theory] // Rule: score 50 a kill; stage cash only on a win; coins from health, zero on a failure; both credited; the panel slides in even while paused.
+    [Theory] // Score 50 a kill; stage cash only on a win; coins from health, zero on a failure; both credited; the panel slides in even while paused.
     [InlineData(true, "350", 160, 4)]
     [InlineData(false, "100", 0, 0)]
     public void RewardsOnWinAndFailure(bool win, string score, int stageCash, int coins)
@@ -38,7 +38,7 @@ public class ResultTests : GameTest
         Assert.Equal(-470, Find("StatsPanel").transform.localPosition.y);
     }
 
-    [Theory] // Rule: gold within half the par (TIME_PER_KILL a shark), silver within 0.8 of it, else bronze.
+    [Theory] // Gold within half the par (TIME_PER_KILL a shark), silver within 0.8 of it, else bronze.
     [InlineData(25, "GoldMedal")]
     [InlineData(42, "SilverMedal")]
     [InlineData(46, "BronzeMedal")]

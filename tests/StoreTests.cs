@@ -169,7 +169,7 @@ public class StoreTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
-    [Theory] // Rule: energy refills 2 a full minute since the saved time stamp, up to full.
+    [Theory] // Energy refills 2 a full minute since the saved time stamp, up to full.
     [InlineData(0.5, 40)]
     [InlineData(3.5, 46)]
     [InlineData(60, 50)]
@@ -209,7 +209,7 @@ public class StoreTests : GameTest
         }
     }
 
-    [Theory] // Rule: the invulnerability price steps by 2, 3 or 4 coins a level.
+    [Theory] // The invulnerability price steps by 2, 3 or 4 coins a level.
     [InlineData(1, 13)]
     [InlineData(6, 29)]
     [InlineData(12, 59)]
