@@ -268,7 +268,7 @@ public static class PreferenceManager
         PlayerPrefs.SetFloat("AirGunReloadTime" + id, Mathf.Max(getReloadTime(id) - RELOAD_STEP, STATCONSTANTS.GunMinReloadTime[id - 1]));
     }
 
-    // The getter passes the current value, so each default stands in one place.
+    // Callers pass the current value from the key's getter, so each default stands in one place.
     private static void addInt(string key, int current, int amount)
     {
         PlayerPrefs.SetInt(key, current + amount);
