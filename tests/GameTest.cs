@@ -85,7 +85,8 @@ public abstract class GameTest : IDisposable
     protected static List<BaseSharkScript> Hunt(Func<bool> until = null, Func<BaseSharkScript, bool> meet = null)
     {
         List<BaseSharkScript> met = new List<BaseSharkScript>(), last = new List<BaseSharkScript>(), spared = new List<BaseSharkScript>();
-        for (int i = 0; i < 6000 && !(until ?? (() => Shown("Result")))(); i++)
+        until = until ?? (() => Shown("Result"));
+        for (int i = 0; i < 6000 && !until(); i++)
         {
             List<BaseSharkScript> now = new List<BaseSharkScript>();
             foreach (GameObject go in GameObject.FindGameObjectsWithTag("enemy"))
